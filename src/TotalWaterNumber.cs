@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class TotalWaterNumber : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Read once at start. Needs an NGUI UILabel on the same object.
+        int a = PlayerPrefs.GetInt("Water",0);
+        transform.GetComponent<UILabel>().text = a.ToString();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
