@@ -5,7 +5,7 @@ public class EnemyFollow : MonoBehaviour
 	private void Start()
 	{
 		this.m_Transform = base.gameObject.GetComponent<Transform>();
-		this.m_PlayerMove = GameObject.Find("Player").GetComponent<PlayerMove>();
+		this.m_PlayerMove = GameObject.Find("rootguy").GetComponent<PlayerMove>();
 		// 0.1 every 0.03 s is roughly 3.3 units per second.
 		base.InvokeRepeating("Foward", 0.5f, 0.03f);
 	}

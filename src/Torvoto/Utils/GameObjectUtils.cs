@@ -38,7 +38,7 @@ namespace Torvoto.Utils
         /// Returns the T nearest the hierarchy root, since ancestors are searched before this
         /// transform.
         /// </summary>
-        public static T GetComponentInRemoteParent<T>(Transform trans) where T: Component{
+        public static T GetComponentInRemoteParent<T>(this Transform trans) where T: Component{
             T remoteParent = null; 
             if (trans.parent != null) {
                 remoteParent = GetComponentInRemoteParent<T>(trans.parent);

@@ -3,7 +3,7 @@ using System.Xml;
 using UnityEngine;
 
 namespace Torvoto.Utils {
-    public class XmlUtils {
+    public static class XmlUtils {
         /// <summary>
         /// XmlResolver is null, so external entities and DTDs are not fetched while DTDs are still
         /// parsed.
@@ -16,7 +16,7 @@ namespace Torvoto.Utils {
             };
         }
 
-        public static T FromXml<T>(string content)
+        public static T FromXml<T>(this string content)
         {
             var ser = new System.Xml.Serialization.XmlSerializer (typeof(T));
             using (var reader = XmlReader.Create(new StringReader(content), CreateReaderSettings()))

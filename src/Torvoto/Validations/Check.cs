@@ -44,7 +44,7 @@ namespace Torvoto.Validations
             return IsTrue(obj != null, context, message);
         }
 
-        public static bool IsArrayNotNullOrEmpty<T>(T[] arr, UnityEngine.Object context, string message = "") {
+        public static bool IsArrayNotNullOrEmpty<T>(T[] arr, UnityEngine.Object context = null, string message = "") {
             return IsTrue(arr != null && arr.Length != 0, context, message);
         }
 
@@ -58,7 +58,7 @@ namespace Torvoto.Validations
         /// <summary>
         /// With an empty message and no context, a failure logs nothing and only returns false.
         /// </summary>
-        public static bool IsTrue(bool b, UnityEngine.Object context, string message = "") {
+        public static bool IsTrue(bool b, UnityEngine.Object context = null, string message = "") {
             if (!b) {
                 if (!string.IsNullOrEmpty(message)) {
                     if (context != null) {
