@@ -61,9 +61,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; }
+        /// <summary>There is no sound device: playing does nothing.</summary>
+        public void Play() { }
     }
 
     public class AudioClip : Object { }

@@ -404,7 +404,7 @@ namespace UnityEngine
                 foreach (var item in (IList)value) list.Add(CopyValue(item, map));
                 return list;
             }
-            if (type.IsDefined(typeof(SerializableAttribute), false) && !type.Namespace.StartsWith("System"))
+            if (type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System"))
             {
                 var copy = Activator.CreateInstance(type, true);
                 CopyFields(value, copy, map);

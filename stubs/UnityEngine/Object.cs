@@ -74,8 +74,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         /// <summary>
         /// Listing typeof(RectTransform) makes the object's transform a RectTransform.
         /// </summary>
