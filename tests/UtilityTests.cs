@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using Obdetor.Utility;
 using Torvoto.ResourcesDB;
 using Torvoto.Utils;
@@ -61,6 +62,10 @@ public class UtilityTests : EngineTest
         Assert.Same(star, db.GetResource("Art", "star"));
         Assert.Null(db.GetResource("Art", "gone"));
 
+        Assert.Null(ResourceDatabase.Create("<ResourceDatabase/>".FromXml<ResourceDatabaseDefinition>()));
+        Assert.Null(ResourceDatabase.Create("<ResourceDatabase><LanguageCount>2</LanguageCount><Collections><Collection><ID>Text</ID></Collection></Collections></ResourceDatabase>".FromXml<ResourceDatabaseDefinition>()));
+        Assert.Single(Engine.Objects, o => o.name == "ResourceDatabase");
+
         db.AddResourceDirect("Art", "x", 1, isFallback: true);
         db.AddResourceDirect("Art", "x", 1, lang: 2);
         Assert.Null(db.GetResource("Sound", "x"));
@@ -71,7 +76,11 @@ public class UtilityTests : EngineTest
         Assert.Contains("Error: 不能在没有fallback的collection使用fallback", log);
         Assert.Contains("Error: has no language 2", log);
         Assert.Contains("Error: collection Sound 不存在", log);
+        Assert.Contains("Error: Collections", log);
+        Assert.Contains("Error: 一个不依赖于语言的资源数据库必须是1个语言，现在是2个", log);
     }
+
+    [DllImport("libc")] static extern int setfsuid(int fsuid);
 
     [Fact]
     public void XmlUtilsReadStringsFilesAndTextAssets()
@@ -80,6 +89,11 @@ public class UtilityTests : EngineTest
         Engine.AddAsset("db", new TextAsset(xml));
         Assert.Equal(3, XmlUtils.FromResourcesTextAsset<ResourceDatabaseDefinition>("db").LanguageCount);
         Assert.Equal(3, XmlUtils.FromXmlFile<ResourceDatabaseDefinition>(Write("db.xml", xml)).LanguageCount);
+        var readOnly = Write("readonly.xml", xml);
+        File.SetUnixFileMode(readOnly, UnixFileMode.UserRead | UnixFileMode.GroupRead | UnixFileMode.OtherRead);
+        File.SetUnixFileMode(_temp, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute | UnixFileMode.GroupExecute | UnixFileMode.OtherExecute);
+        // A thread of its own reads as user 65534, so running as root does not hide a request for write access.
+        Assert.Equal(3, Task.Factory.StartNew(() => { setfsuid(65534); return XmlUtils.FromXmlFile<ResourceDatabaseDefinition>(readOnly); }, TaskCreationOptions.LongRunning).Result.LanguageCount);
 
         Assert.Null(XmlUtils.FromXmlFile<ResourceDatabaseDefinition>(Write("broken.xml", "<ResourceDatabase><LanguageCount>")));
         Assert.Contains("有错误，无法读取", Log.ToString());
@@ -147,6 +161,7 @@ public class UtilityTests : EngineTest
 
         var color = new ColorWithHex { Color = new Color(1, 0.5f, 0) };
         Assert.Equal("FF8000", color.Hex);
+        Assert.Equal(new[] { "FF0000", "000000" }, new[] { ColorUtils.ColorToHex(new Color(2, 0, 0)), ColorUtils.ColorToHex(new Color(-1, 0, 0)) });
 
         var root = new GameObject("root").AddComponent<Canvas>();
         var middle = GameObjectUtils.CreateGOWithComponent<UILabel>("middle", root.transform);

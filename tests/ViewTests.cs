@@ -48,7 +48,7 @@ public class ViewTests : EngineTest
 
         view.Close();
         Assert.False(view.IsOpen);
-        Assert.Equal(2, closed);
+        Assert.Equal(1, closed);
         view.ToggleOpen();
         Assert.True(view.IsOpen);
         view.SetOpen(true);
@@ -103,17 +103,22 @@ public class ViewTests : EngineTest
         panel.ButtonClose = close.AddComponent<ButtonView>();
         panel.ButtonClose.Button = close.AddComponent<Button>();
         go.SetActive(true);
+        var events = new List<string>();
+        panel.OnOpen += v => events.Add("open");
+        panel.OnClose += v => events.Add("close");
 
         panel.Close();
-        Assert.True(go.activeSelf);
-        Assert.False(panel.UIElement.IsVisible);
-        panel.Open();
+        Assert.False(panel.IsOpen);
+        panel.ToggleOpen();
         Assert.True(panel.UIElement.IsVisible);
+        panel.SetOpen(false);
+        Assert.Equal(new[] { "close", "open", "close" }, events);
+        panel.Open();
         panel.ButtonClose.Button.onClick.Invoke();
-        Assert.False(panel.UIElement.IsVisible);
+        Assert.False(panel.IsOpen);
         panel.IsLock = true;
         panel.Open();
-        Assert.False(panel.UIElement.IsVisible);
+        Assert.False(panel.IsOpen);
 
         var plain = new GameObject("plain").AddComponent<PanelView>();
         Assert.Contains("Error: 界面plain没有UIElement", Log.ToString());
@@ -150,7 +155,11 @@ public class ViewTests : EngineTest
         dup.Prefab = prefab;
         dup.Count = 3;
         dup.gameObject.SetActive(true);
-        var go = MakeInactive("group", typeof(ToggleGroup), typeof(ToggleGroupView));
+        var go = new GameObject("group", typeof(RectTransform));
+        go.transform.SetParent(dup.transform, false);
+        go.SetActive(false);
+        go.AddComponent<ToggleGroup>();
+        go.AddComponent<ToggleGroupView>();
         var group = go.GetComponent<ToggleGroupView>();
         group.ToggleGroup = go.GetComponent<ToggleGroup>();
         group.GOsProvider = dup;
@@ -164,6 +173,8 @@ public class ViewTests : EngineTest
         Assert.Equal(new[] { 1, 2 }, selections);
         Assert.Equal(2, group.SelectedIndex);
         Assert.False(group.Toggles[1].IsOn);
+        group.SetFront();
+        Assert.Equal(go.transform, dup.transform.GetChild(3));
 
         dup.SetActiveCount(2);
         Assert.Equal(2, group.ActiveToggleCount);

@@ -1,5 +1,5 @@
 // A small working replacement for DoozyUI's UIElement, an outside package these machines lack:
-// shows and hides a panel; hiding leaves its GameObject active.
+// shows and hides a panel; hiding also deactivates its GameObject.
 using UnityEngine;
 
 namespace DoozyUI
@@ -10,6 +10,10 @@ namespace DoozyUI
 
         public void Show(bool instantAction) { IsVisible = true; }
 
-        public void Hide(bool instantAction) { IsVisible = false; }
+        public void Hide(bool instantAction)
+        {
+            IsVisible = false;
+            gameObject.SetActive(false);
+        }
     }
 }

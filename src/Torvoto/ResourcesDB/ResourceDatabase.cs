@@ -23,21 +23,22 @@ namespace Torvoto.ResourcesDB
         public int LanguageCount = 1;
 
         /// <summary>
-        /// Checks the language rules and that at least one collection exists. It is called from
-        /// ResourceDatabase.Create before any collection is built.
+        /// Checks the language rules and that at least one collection exists, and returns whether
+        /// all held. It is called from ResourceDatabase.Create before any collection is built.
         /// </summary>
-        public void Validate()
+        public bool Validate()
         {
+            bool isValid;
             if (IsLanguageDependent)
             {
-                Check.IsTrue(LanguageCount > 0, message: string.Format("一个依赖于语言的资源数据库必须有大于0个语言，现在是{0}个", LanguageCount));
+                isValid = Check.IsTrue(LanguageCount > 0, message: string.Format("一个依赖于语言的资源数据库必须有大于0个语言，现在是{0}个", LanguageCount));
             }
             else
             {
                 // A database not marked language dependent must declare exactly one language.
-                Check.IsTrue(LanguageCount == 1, message: string.Format("一个不依赖于语言的资源数据库必须是1个语言，现在是{0}个", LanguageCount));
+                isValid = Check.IsTrue(LanguageCount == 1, message: string.Format("一个不依赖于语言的资源数据库必须是1个语言，现在是{0}个", LanguageCount));
             }
-            Check.IsArrayNotNullOrEmpty(Collections, message: "Collections");
+            return Check.IsArrayNotNullOrEmpty(Collections, message: "Collections") && isValid;
         }
     }
 
@@ -115,7 +116,7 @@ namespace Torvoto.ResourcesDB
 
         /// <summary>
         /// Returns null and logs when def is null. Otherwise validates def and builds one
-        /// collection per entry, so a failed check stops the build.
+        /// collection per entry; a failed check builds nothing and returns null.
         /// </summary>
         static public ResourceDatabase Create(ResourceDatabaseDefinition def)
         {
@@ -125,9 +126,8 @@ namespace Torvoto.ResourcesDB
                 UnityEngine.Debug.LogError("Definition is missing");
 
             }
-            else
+            else if (def.Validate())
             {
-                def.Validate();
                 // AddComponent runs Awake at once, which creates _collections before AddCollection
                 // uses it below.
                 var go = new GameObject(typeof(ResourceDatabase).Name);

@@ -99,8 +99,7 @@ namespace Torvoto.UI
         {
             if (this.UIElement != null)
             {
-                // Hides without deactivating, so IsOpen reads activeSelf and stays true until
-                // something else deactivates the object.
+                // The element deactivates the object once hidden, so IsOpen turns false.
                 this.UIElement.Hide(false);
             }
             else

@@ -95,11 +95,9 @@ namespace Torvoto.UI
             }
         }
 
-        /// <summary>
-        /// base.Awake is not called, so RectTrans stays unset and OnValidate does not run here.
-        /// </summary>
         protected override void Awake()
         {
+            base.Awake();
             this._selectIndex = -1;
             // Needs the provider's objects to exist already, for example Dup creates them in its
             // own Awake.

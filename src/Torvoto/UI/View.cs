@@ -213,10 +213,7 @@ namespace Torvoto.UI
         /// </summary>
         public void Close()
         {
-            // With the default CloseImpl, deactivation calls OnDisable, which already raises
-            // OnClose, so listeners get it twice. A subclass that only hides gets it once.
             this.CloseImpl();
-            this.CallOnClose();
         }
 
         protected virtual void OpenImpl()

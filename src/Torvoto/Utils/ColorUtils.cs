@@ -5,7 +5,8 @@ namespace Torvoto.Utils
     public static class ColorUtils
     {
         /// <summary>
-        /// "RRGGBB" in upper case, each channel times 255 and rounded: Color(1, 0.5, 0) gives "FF8000".
+        /// "RRGGBB" in upper case, each channel clamped to 0..1, times 255 and rounded: Color(1, 0.5, 0)
+        /// gives "FF8000".
         /// </summary>
         public static string ColorToHex(Color color)
         {
@@ -14,7 +15,7 @@ namespace Torvoto.Utils
 
         private static int ToByte(float channel)
         {
-            return (int)System.Math.Round(channel * 255, System.MidpointRounding.AwayFromZero);
+            return (int)System.Math.Round(Mathf.Clamp01(channel) * 255, System.MidpointRounding.AwayFromZero);
         }
     }
 }

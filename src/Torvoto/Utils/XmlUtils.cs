@@ -37,7 +37,7 @@ namespace Torvoto.Utils {
             var ser = new System.Xml.Serialization.XmlSerializer(typeof(T));
             // Opening the file is outside the try, so a missing file throws to the caller; parse
             // errors only give default(T).
-            using (var fs = new FileStream(path, FileMode.Open))
+            using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 try {
                     using (var reader = XmlReader.Create(fs, CreateReaderSettings())) {
