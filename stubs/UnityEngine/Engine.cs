@@ -138,7 +138,7 @@ namespace UnityEngine
         {
             foreach (var inv in m.invokes.ToArray())
             {
-                while (!m.destroyed && m.invokes.Contains(inv) && inv.due <= now + Epsilon)
+                while (!m.destroyed && m.invokes.Contains(inv) && Due(inv.due))
                 {
                     if (inv.rate > 0) inv.due += inv.rate;
                     else m.invokes.Remove(inv);
@@ -149,7 +149,7 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            foreach (var d in _destroys.Where(d => d.Value <= now + Epsilon).ToArray())
+            foreach (var d in _destroys.Where(d => Due(d.Value)).ToArray())
             {
                 _destroys.Remove(d);
                 DestroyNow(d.Key);
