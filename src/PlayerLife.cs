@@ -67,6 +67,8 @@ public class PlayerLife : MonoBehaviour
             Invoke("DestoryPlayer", 3);
             m_MapManger.StopTileDown();
             Invoke("scene2", 3);
+            // Each ending runs once: Update stops calling Death, while the invokes still run.
+            enabled = false;
         }
         else
         {
@@ -81,6 +83,7 @@ public class PlayerLife : MonoBehaviour
                     Invoke("DestoryPlayer", 1);
                     m_MapManger.StopTileDown();
                     m_Start.SetActive(true);
+                    enabled = false;
                   
                     
                 }

@@ -121,6 +121,7 @@ public class RunnerTests : EngineTest
         Assert.Null(GameObject.Find("Start"));
         Wait(0.6f);
         Assert.True(GameObject.Find("Start").activeSelf);
+        Assert.Single(Player.GetComponent<PlayerLife>().invokes, i => i.name == "DestoryPlayer");
         Assert.Equal(1, PlayerPrefs.GetInt("Score"));
         Assert.Equal(4, PlayerPrefs.GetInt("Water"));
 
@@ -151,6 +152,7 @@ public class RunnerTests : EngineTest
         Assert.Equal(5, PlayerPrefs.GetInt("Score"));
         Assert.Equal(0, PlayerPrefs.GetInt("Water", -1));
         Wait(2.9f);
+        Assert.Single(Player.GetComponent<PlayerLife>().invokes, i => i.name == "scene2");
         Assert.Null(GameObject.Find("BestScore"));
         Wait(0.2f);
         Assert.Equal("5", Named<UILabel>("BestScore").text);
