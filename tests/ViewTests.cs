@@ -202,11 +202,11 @@ public class ViewTests : EngineTest
         view.Scrollbar.numberOfSteps = 0;
         view.IsVirtualNumberOfSteps = true;
         view.NumberOfSteps = 5;
-        view.Value = 0.7f;
-        Assert.Equal(0.7f, view.Value);
+        view.Value = 0.9f;
+        Assert.Equal(0.9f, view.Value);
         view.OnPointerUp(new PointerEventData());
-        Assert.Equal(0.5f, view.Value);
-        Assert.Equal(2, view.Step);
+        Assert.Equal(1, view.Value);
+        Assert.Equal(4, view.Step);
     }
 
     [Fact]
@@ -240,11 +240,13 @@ public class ViewTests : EngineTest
         var data = new PointerEventData();
         from.OnBeginDrag(data);
         Assert.Equal(from.GetComponentInParent<Canvas>().transform, from.DragTrans.parent);
+        Assert.False(from.DragTrans.GetComponent<CanvasGroup>().blocksRaycasts);
         Engine.Click(5, 5);
         from.OnDrag(data);
         data.pointerCurrentRaycast.gameObject = to.DragTrans.gameObject;
         from.OnEndDrag(data);
         Assert.Equal(from.transform, from.DragTrans.parent);
+        Assert.True(from.DragTrans.GetComponent<CanvasGroup>().blocksRaycasts);
         Assert.Equal(new Vector3(1, 2, 0).ToString(), from.DragTrans.localPosition.ToString());
     }
 }

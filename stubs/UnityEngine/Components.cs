@@ -80,4 +80,10 @@ namespace UnityEngine
     public class ParticleSystem : Component { }
 
     public class Canvas : Behaviour { }
+
+    /// <summary>No raycaster runs here: blocksRaycasts is only kept.</summary>
+    public class CanvasGroup : Behaviour
+    {
+        public bool blocksRaycasts = true;
+    }
 }

@@ -74,7 +74,7 @@ namespace UnityEngine
     {
         public static int Min(int a, int b) { return Math.Min(a, b); }
         public static int Clamp(int value, int min, int max) { return Math.Clamp(value, min, max); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+        public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Clamp01(float value) { return Math.Clamp(value, 0f, 1f); }
     }
 

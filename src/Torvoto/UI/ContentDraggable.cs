@@ -102,6 +102,10 @@ namespace Torvoto.UI
             // other UI. Setting worldPositionStays to true keeps it on screen where it was.
             DragTrans.SetParent(DragTrans.GetComponentInRemoteParent<Canvas>().transform, true);
             DragTrans.SetAsLastSibling();
+            // The item under the pointer must not hide the slot it is dropped on from the raycast.
+            var group = DragTrans.GetComponent<CanvasGroup>();
+            if (group == null) group = DragTrans.gameObject.AddComponent<CanvasGroup>();
+            group.blocksRaycasts = false;
         }
 
         public override void OnEndDrag(PointerEventData eventData)
@@ -114,6 +118,7 @@ namespace Torvoto.UI
             // drop.
             var end = eventRes.gameObject == null ? null : eventRes.gameObject.GetComponentInParent<ContentDraggable>();
             this.HandleDrop(end);
+            DragTrans.GetComponent<CanvasGroup>().blocksRaycasts = true;
 
             // Restores the parent after HandleDrop, so Put and Combine run while the item is still
             // under the canvas.

@@ -106,9 +106,9 @@ namespace Torvoto.UI
         {
             if (this.NumberOfSteps > 1)
             {
-                // Example: with 5 steps, value 0.6 gives floor(0.6*4)=2, and value 1 gives 4. The
+                // Example: with 5 steps, value 0.6 gives round(0.6*4)=2, and value 0.9 gives 4. The
                 // clamp holds values outside 0 to 1 in range.
-                return Mathf.Clamp(Mathf.FloorToInt(value * (this.NumberOfSteps - 1)), 0, this.NumberOfSteps - 1);
+                return Mathf.Clamp(Mathf.RoundToInt(value * (this.NumberOfSteps - 1)), 0, this.NumberOfSteps - 1);
             }
             else
             {
