@@ -5,8 +5,7 @@ public class BestScore : MonoBehaviour
 	private void Start()
 	{
 		// A missing "Score" key reads as 0.
-		int @int = PlayerPrefs.GetInt("Score", 0);
-		base.transform.GetComponent<UILabel>().text = @int.ToString();
+		base.transform.GetComponent<UILabel>().text = PlayerPrefs.GetInt("Score", 0).ToString();
 	}
 
 	private void Update()

@@ -5,15 +5,15 @@ public class BuildWaterBucket : MonoBehaviour
 {
 	private void Start()
 	{
-		this.m_Transform = Resources.Load<Transform>("bucket_1");
-		// Integer Range excludes 100, so num < 5 matches 4 of 99 values, about 4%.
-		int num = UnityEngine.Random.Range(1, 100);
+		this.m_Bucket = Resources.Load<Transform>("bucket_1");
+		// Integer Range excludes 100, so roll < 5 matches 4 of 99 values, about 4%.
+		int roll = UnityEngine.Random.Range(1, 100);
 		Vector3 position = new Vector3(base.transform.position.x, base.transform.position.y + 0.57f, base.transform.position.z);
-		if (num < 5)
+		if (roll < 5)
 		{
-			UnityEngine.Object.Instantiate<Transform>(this.m_Transform, position, Quaternion.identity);
+			UnityEngine.Object.Instantiate(this.m_Bucket, position, Quaternion.identity);
 		}
 	}
 
-	private Transform m_Transform;
+	private Transform m_Bucket;
 }

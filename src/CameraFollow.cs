@@ -19,9 +19,9 @@ public class CameraFollow : MonoBehaviour
 		if (this.StartFollow && this.Transform_Player)
 		{
 			// Keeps the camera's own x; height and depth trail the player.
-			Vector3 b = new Vector3(this.m_Transform.position.x, this.Transform_Player.position.y + 8.4f, this.Transform_Player.position.z - 3f);
+			Vector3 target = new Vector3(this.m_Transform.position.x, this.Transform_Player.position.y + 8.4f, this.Transform_Player.position.z - 3f);
 			// Lerp by deltaTime closes part of the gap each frame, giving lag.
-			this.m_Transform.position = Vector3.Lerp(this.m_Transform.position, b, Time.deltaTime);
+			this.m_Transform.position = Vector3.Lerp(this.m_Transform.position, target, Time.deltaTime);
 		}
 	}
 

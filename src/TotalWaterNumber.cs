@@ -6,8 +6,7 @@ public class TotalWaterNumber : MonoBehaviour
     void Start()
     {
         // Read once at start. Needs an NGUI UILabel on the same object.
-        int a = PlayerPrefs.GetInt("Water",0);
-        transform.GetComponent<UILabel>().text = a.ToString();
+        transform.GetComponent<UILabel>().text = PlayerPrefs.GetInt("Water",0).ToString();
     }
 
     // Update is called once per frame

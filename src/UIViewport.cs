@@ -20,21 +20,21 @@ public class UIViewport : MonoBehaviour
 		{
 			if (this.topLeft.gameObject.activeInHierarchy)
 			{
-				Vector3 vector = this.sourceCamera.WorldToScreenPoint(this.topLeft.position);
-				Vector3 vector2 = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
+				Vector3 topLeftScreen = this.sourceCamera.WorldToScreenPoint(this.topLeft.position);
+				Vector3 bottomRightScreen = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
 				// Normalised viewport rect: screen y grows upward, so bottomRight gives the bottom
 				// edge. Corners at (100,500) and (300,200) on 1000×1000 give (0.1, 0.2, 0.2, 0.3).
-				Rect rect = new Rect(vector.x / (float)Screen.width, vector2.y / (float)Screen.height, (vector2.x - vector.x) / (float)Screen.width, (vector.y - vector2.y) / (float)Screen.height);
+				Rect rect = new Rect(topLeftScreen.x / Screen.width, bottomRightScreen.y / Screen.height, (bottomRightScreen.x - topLeftScreen.x) / Screen.width, (topLeftScreen.y - bottomRightScreen.y) / Screen.height);
 				// Orthographic size scales with rect height, so fullSize applies at full screen
 				// height.
-				float num = this.fullSize * rect.height;
+				float size = this.fullSize * rect.height;
 				if (rect != this.mCam.rect)
 				{
 					this.mCam.rect = rect;
 				}
-				if (this.mCam.orthographicSize != num)
+				if (this.mCam.orthographicSize != size)
 				{
-					this.mCam.orthographicSize = num;
+					this.mCam.orthographicSize = size;
 				}
 				this.mCam.enabled = true;
 			}
