@@ -68,29 +68,23 @@ public class MapManger : MonoBehaviour
             if(r == 1)
             {
                 Vector3 pos = new Vector3(j  , 0f, offsetz+ i);
-                Vector3 angle = new Vector3(-90, 90, 0);
                 g = GameObject.Instantiate(m_Plane, pos, Quaternion.identity, m_transform);
                 pos = new Vector3((j+1.5f)   , 0f, offsetz + i);
-                angle = new Vector3(-90, 90, 0);
                 g1 = GameObject.Instantiate(m_Plane, pos, Quaternion.identity, m_transform);
             }
             if (r == 2)
             {
                 Vector3 pos = new Vector3(j  , 0f, offsetz + i);
-                Vector3 angle = new Vector3(-90, 90, 0);
                 g = GameObject.Instantiate(m_Fire, pos, Quaternion.identity, m_transform);
                 pos = new Vector3((j+1.5f) , 0f, offsetz + i);
-                angle = new Vector3(-90, 90, 0);
                 g1 = GameObject.Instantiate(m_Plane, pos, Quaternion.identity, m_transform);
             }
             if (r == 3)
             {
 
                 Vector3 pos = new Vector3(j  , 0f, offsetz + i);
-                Vector3 angle = new Vector3(-90, 90, 0);
                 g = GameObject.Instantiate(m_Plane, pos, Quaternion.identity, m_transform);
                 pos = new Vector3((j + 1.5f) , 0f, offsetz + i);
-                angle = new Vector3(-90, 90, 0);
                 g1 = GameObject.Instantiate(m_Fire, pos, Quaternion.identity, m_transform);
             }
             
