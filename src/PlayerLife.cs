@@ -44,9 +44,9 @@ public class PlayerLife : MonoBehaviour
         m_lifeValue.value -= 40;
     }
 
-    public void AddLifeValue(int temp)
+    public void AddLifeValue(int amount)
     {
-        m_lifeValue.value += temp;
+        m_lifeValue.value += amount;
 
     }
 
