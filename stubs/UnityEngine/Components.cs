@@ -46,9 +46,9 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        readonly HashSet<string> _triggers = new HashSet<string>();
 
-        public void SetTrigger(string name) { _triggers.Add(name); }
+        /// <summary>No animation runs here, so a trigger has nothing to start.</summary>
+        public void SetTrigger(string name) { }
         public void SetBool(string name, bool value) { _bools[name] = value; }
 
         public bool GetBool(string name)

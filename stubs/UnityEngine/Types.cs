@@ -89,7 +89,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get { return (float)Engine.now; } }
         public static float deltaTime { get; internal set; }
     }
 
